@@ -1,0 +1,64 @@
+using System.Diagnostics;
+using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Runs the program as its users do, through stubs/start, and reads what it left: the events
+// that the analytics stand-in recorded, the window as X lists it, the files in out/.
+sealed class Flash : IDisposable
+{
+    internal static readonly string Root = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../.."));
+    internal static readonly string Out = Path.Combine(Root, "out");
+    readonly Process process;
+
+    internal Flash(params string[] args)
+    {
+        File.Delete(Path.Combine(Out, "events.jsonl"));
+        var start = new ProcessStartInfo(Path.Combine(Root, "stubs/start"), args);
+        process = Process.Start(start)!;
+    }
+
+    public void Dispose()
+    {
+        process.Kill(true);
+        process.WaitForExit();
+    }
+
+    // The events recorded since this run began, in order.
+    internal static List<JsonNode> Events() =>
+        File.Exists(Path.Combine(Out, "events.jsonl"))
+            ? File.ReadAllLines(Path.Combine(Out, "events.jsonl")).Select(l => JsonNode.Parse(l)!["data"]!).ToList()
+            : new List<JsonNode>();
+
+    // The window's position on the screen, or null while X does not list it.
+    internal static (int X, int Y)? Window()
+    {
+        var match = Regex.Match(Run("xwininfo", "-root -tree"), "\"战龙无双\".* \\+(-?\\d+)\\+(-?\\d+)\\s*$", RegexOptions.Multiline);
+        return match.Success ? (int.Parse(match.Groups[1].Value), int.Parse(match.Groups[2].Value)) : null;
+    }
+
+    internal static string Run(string file, string args)
+    {
+        var start = new ProcessStartInfo(file, args) { RedirectStandardOutput = true };
+        start.Environment["LC_ALL"] = "C.UTF-8";
+        using var process = Process.Start(start)!;
+        var output = process.StandardOutput.ReadToEnd();
+        process.WaitForExit();
+        return output;
+    }
+
+    internal static bool WaitFor(Func<bool> condition)
+    {
+        for (var i = 0; i < 150; i++)
+        {
+            if (condition())
+            {
+                return true;
+            }
+            Thread.Sleep(200);
+        }
+        return false;
+    }
+}
