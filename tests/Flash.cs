@@ -20,6 +20,8 @@ sealed class Flash : IDisposable
         process = Process.Start(start)!;
     }
 
+    internal bool ExitedWithZero() => process.WaitForExit(30000) && process.ExitCode == 0;
+
     public void Dispose()
     {
         process.Kill(true);
@@ -32,11 +34,13 @@ sealed class Flash : IDisposable
             ? File.ReadAllLines(Path.Combine(Out, "events.jsonl")).Select(l => JsonNode.Parse(l)!["data"]!).ToList()
             : new List<JsonNode>();
 
-    // The window's position on the screen, or null while X does not list it.
-    internal static (int X, int Y)? Window()
+    internal static IEnumerable<int> ActionTypes() => Events().Select(e => e["action_type"]!.GetValue<int>());
+
+    // The id and position on the screen of the window that X lists under this name, or null.
+    internal static (string Id, int X, int Y)? Window(string name = "战龙无双")
     {
-        var match = Regex.Match(Run("xwininfo", "-root -tree"), "\"战龙无双\".* \\+(-?\\d+)\\+(-?\\d+)\\s*$", RegexOptions.Multiline);
-        return match.Success ? (int.Parse(match.Groups[1].Value), int.Parse(match.Groups[2].Value)) : null;
+        var match = Regex.Match(Run("xwininfo", "-root -tree"), "(0x[0-9a-f]+) \"" + name + "\".* \\+(-?\\d+)\\+(-?\\d+)\\s*$", RegexOptions.Multiline);
+        return match.Success ? (match.Groups[1].Value, int.Parse(match.Groups[2].Value), int.Parse(match.Groups[3].Value)) : null;
     }
 
     internal static string Run(string file, string args)

@@ -17,8 +17,8 @@ public class WindowTests
     {
         using var flash = new Flash();
         Assert.True(Flash.WaitFor(() => Flash.Window() != null));
-        var (x, y) = Flash.Window()!.Value;
+        var (_, x, y) = Flash.Window()!.Value;
         Flash.Run("xdotool", $"mousemove {x + 100} {y + 5} sleep 0.3 mousedown 1 sleep 0.3 mousemove {x + 150} {y + 65} sleep 0.3 mouseup 1");
-        Assert.True(Flash.WaitFor(() => Flash.Window() == (x + 50, y + 60)));
+        Assert.True(Flash.WaitFor(() => Flash.Window()?.X == x + 50 && Flash.Window()?.Y == y + 60));
     }
 }

@@ -1,0 +1,48 @@
+using Xunit;
+
+// The page's calls to the window, made by its stand-in, stubs/Page, on the real Form1.
+public class PageTests
+{
+    static readonly string Game = Path.Combine(Flash.Out, "game", "Launcher.exe");
+
+    [Fact]
+    public void LoginGameLogsInAndStartsTheGameWithTheLoginParameters()
+    {
+        File.Delete(Game.Replace(".exe", ".log"));
+        using var flash = new Flash("--page", "LoginGame", "ticket1");
+        Assert.True(flash.ExitedWithZero());
+        Assert.Equal(new[] { 1, 18, 15 }, Flash.ActionTypes());
+        Assert.Equal("-game=ZLWS -ticket=ticket1", File.ReadAllText(Game.Replace(".exe", ".log")).Trim());
+    }
+
+    [Fact]
+    public void LoginGameWithAnEmptyTicketIsRefusedWithAMessage()
+    {
+        using var flash = new Flash("--page", "LoginGame", "");
+        Assert.True(Flash.WaitFor(() => Flash.Window("OK") != null));
+        Assert.Equal(new[] { 1, 17 }, Flash.ActionTypes());
+    }
+
+    [Fact]
+    public void LoginGameWithNoGameReportsTheFailureWithAMessage()
+    {
+        File.Move(Game, Game + ".aside");
+        try
+        {
+            using var flash = new Flash("--page", "LoginGame", "ticket1");
+            Assert.True(Flash.WaitFor(() => Flash.Window("OK") != null));
+            Assert.Equal(new[] { 1, 18, 16 }, Flash.ActionTypes());
+        }
+        finally
+        {
+            File.Move(Game + ".aside", Game);
+        }
+    }
+
+    [Fact]
+    public void WndMinimazedHidesTheWindow()
+    {
+        using var flash = new Flash("--page", "WndMinimazed");
+        Assert.True(Flash.WaitFor(() => Flash.Window() is { } window && Flash.Run("xwininfo", "-id " + window.Id).Contains("IsUnMapped")));
+    }
+}
