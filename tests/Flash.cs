@@ -36,11 +36,20 @@ sealed class Flash : IDisposable
 
     internal static IEnumerable<int> ActionTypes() => Events().Select(e => e["action_type"]!.GetValue<int>());
 
-    // The id and position on the screen of the window that X lists under this name, or null.
-    internal static (string Id, int X, int Y)? Window(string name = "战龙无双")
+    // The id of the window that X lists under this name, shown or not, or null.
+    internal static string? Listed(string name = "战龙无双")
     {
-        var match = Regex.Match(Run("xwininfo", "-root -tree"), "(0x[0-9a-f]+) \"" + name + "\".* \\+(-?\\d+)\\+(-?\\d+)\\s*$", RegexOptions.Multiline);
-        return match.Success ? (match.Groups[1].Value, int.Parse(match.Groups[2].Value), int.Parse(match.Groups[3].Value)) : null;
+        var match = Regex.Match(Run("xwininfo", "-root -tree"), "(0x[0-9a-f]+) \"" + name + "\"");
+        return match.Success ? match.Groups[1].Value : null;
+    }
+
+    // The position on the screen of the window that X lists under this name while it is shown, or null.
+    internal static (int X, int Y)? Shown(string name = "战龙无双")
+    {
+        var info = Listed(name) is { } id ? Run("xwininfo", "-id " + id) : "";
+        var x = Regex.Match(info, @"Absolute upper-left X: +(-?\d+)");
+        var y = Regex.Match(info, @"Absolute upper-left Y: +(-?\d+)");
+        return info.Contains("IsViewable") ? (int.Parse(x.Groups[1].Value), int.Parse(y.Groups[1].Value)) : null;
     }
 
     internal static string Run(string file, string args)

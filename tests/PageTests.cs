@@ -19,7 +19,7 @@ public class PageTests
     public void LoginGameWithAnEmptyTicketIsRefusedWithAMessage()
     {
         using var flash = new Flash("--page", "LoginGame", "");
-        Assert.True(Flash.WaitFor(() => Flash.Window("OK") != null));
+        Assert.True(Flash.WaitFor(() => Flash.Shown("OK") != null));
         Assert.Equal(new[] { 1, 17 }, Flash.ActionTypes());
     }
 
@@ -30,7 +30,7 @@ public class PageTests
         try
         {
             using var flash = new Flash("--page", "LoginGame", "ticket1");
-            Assert.True(Flash.WaitFor(() => Flash.Window("OK") != null));
+            Assert.True(Flash.WaitFor(() => Flash.Shown("OK") != null));
             Assert.Equal(new[] { 1, 18, 16 }, Flash.ActionTypes());
         }
         finally
@@ -43,6 +43,7 @@ public class PageTests
     public void WndMinimazedHidesTheWindow()
     {
         using var flash = new Flash("--page", "WndMinimazed");
-        Assert.True(Flash.WaitFor(() => Flash.Window() is { } window && Flash.Run("xwininfo", "-id " + window.Id).Contains("IsUnMapped")));
+        Assert.True(Flash.WaitFor(() => Flash.Listed() is { } id && Flash.Run("xwininfo", "-id " + id).Contains("IsUnMapped")
+            && Flash.Run("xprop", "-id " + id).Contains("_NET_WM_STATE_SKIP_TASKBAR")));
     }
 }

@@ -6,7 +6,7 @@ public class WindowTests
     public void StartOpensTheWindowAndRecordsEventOneWithTheClientAddress()
     {
         using var flash = new Flash();
-        Assert.True(Flash.WaitFor(() => Flash.Window() != null));
+        Assert.True(Flash.WaitFor(() => Flash.Shown() != null));
         var started = Assert.Single(Flash.Events());
         Assert.Equal(1, started["action_type"]!.GetValue<int>());
         Assert.Equal("127.0.0.1", started["client_ip"]!.GetValue<string>());
@@ -16,9 +16,9 @@ public class WindowTests
     public void DraggingTheTopStripMovesTheWindowByTheSameOffset()
     {
         using var flash = new Flash();
-        Assert.True(Flash.WaitFor(() => Flash.Window() != null));
-        var (_, x, y) = Flash.Window()!.Value;
+        Assert.True(Flash.WaitFor(() => Flash.Shown() != null));
+        var (x, y) = Flash.Shown()!.Value;
         Flash.Run("xdotool", $"mousemove {x + 100} {y + 5} sleep 0.3 mousedown 1 sleep 0.3 mousemove {x + 150} {y + 65} sleep 0.3 mouseup 1");
-        Assert.True(Flash.WaitFor(() => Flash.Window()?.X == x + 50 && Flash.Window()?.Y == y + 60));
+        Assert.True(Flash.WaitFor(() => Flash.Shown() == (x + 50, y + 60)));
     }
 }

@@ -28,10 +28,13 @@ namespace flash
             }
             if (isGameExit == 0)
             {
+                Macro.WinId = this.Handle.ToString();
+                CreateFile();
                 Dssp.Send(1);
             }
             else {
                 Thread.Sleep(500);
+                ReadFileByFilename("flashId.txt");
                 CloseWindow(1);
             }
         }
