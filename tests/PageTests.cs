@@ -3,16 +3,25 @@ using Xunit;
 // The page's calls to the window, made by its stand-in, stubs/Page, on the real Form1.
 public class PageTests
 {
-    static readonly string Game = Path.Combine(Flash.Out, "game", "Launcher.exe");
+    static readonly string Game = Path.Combine(Flash.Out, "game");
+
+    // stubs/start lays a new copy of stubs/game in out/ when there is no out/game.
+    static void ClearGame()
+    {
+        if (Directory.Exists(Game))
+        {
+            Directory.Delete(Game, true);
+        }
+    }
 
     [Fact]
     public void LoginGameLogsInAndStartsTheGameWithTheLoginParameters()
     {
-        File.Delete(Game.Replace(".exe", ".log"));
+        ClearGame();
         using var flash = new Flash("--page", "LoginGame", "ticket1");
         Assert.True(flash.ExitedWithZero());
         Assert.Equal(new[] { 1, 18, 15 }, Flash.ActionTypes());
-        Assert.Equal("-game=ZLWS -ticket=ticket1", File.ReadAllText(Game.Replace(".exe", ".log")).Trim());
+        Assert.Equal("-game=ZLWS -ticket=ticket1", File.ReadAllText(Path.Combine(Game, "Launcher.log")).Trim());
     }
 
     [Fact]
@@ -26,7 +35,8 @@ public class PageTests
     [Fact]
     public void LoginGameWithNoGameReportsTheFailureWithAMessage()
     {
-        File.Move(Game, Game + ".aside");
+        ClearGame();
+        Directory.CreateDirectory(Game);
         try
         {
             using var flash = new Flash("--page", "LoginGame", "ticket1");
@@ -35,7 +45,7 @@ public class PageTests
         }
         finally
         {
-            File.Move(Game + ".aside", Game);
+            ClearGame();
         }
     }
 
