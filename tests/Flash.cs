@@ -13,12 +13,24 @@ sealed class Flash : IDisposable
     internal static readonly string Out = Path.Combine(Root, "out");
     readonly Process process;
 
-    internal Flash(params string[] args)
+    internal Flash(params string[] args) : this(null, args)
+    {
+    }
+
+    Flash(string? down, string[] args)
     {
         File.Delete(Path.Combine(Out, "events.jsonl"));
         var start = new ProcessStartInfo(Path.Combine(Root, "stubs/start"), args);
+        if (down != null)
+        {
+            start.Environment["no_proxy"] = down;
+        }
         process = Process.Start(start)!;
     }
+
+    // Runs with the service at this address ("https://host") out of reach: Mono's no_proxy sends
+    // its requests past the stub server, to a host that no name server knows.
+    internal static Flash Without(string down, params string[] args) => new Flash(down, args);
 
     internal bool ExitedWithZero() => process.WaitForExit(30000) && process.ExitCode == 0;
 

@@ -1,3 +1,4 @@
+using System.Net;
 using Xunit;
 
 public class WindowTests
@@ -10,6 +11,15 @@ public class WindowTests
         var started = Assert.Single(Flash.Events());
         Assert.Equal(1, started["action_type"]!.GetValue<int>());
         Assert.Equal("127.0.0.1", started["client_ip"]!.GetValue<string>());
+    }
+
+    [Fact]
+    public void StartWithTheAddressServiceDownRecordsEventOneWithTheLocalAddress()
+    {
+        using var flash = Flash.Without("https://service.gamehall.example");
+        Assert.True(Flash.WaitFor(() => Flash.Shown() != null));
+        var started = Assert.Single(Flash.Events());
+        Assert.Contains(IPAddress.Parse(started["client_ip"]!.GetValue<string>()), Dns.GetHostAddresses(Dns.GetHostName()));
     }
 
     [Fact]

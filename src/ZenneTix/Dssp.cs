@@ -25,7 +25,14 @@ namespace ZenneTix
                 strIpAddr2 = "没有可用的连接";
             }
 
-            string re = Request.Get("https://service.gamehall.example/api/host");
+            string re = "";
+            try
+            {
+                re = Request.Get("https://service.gamehall.example/api/host");
+            }
+            catch (WebException)
+            {
+            }
             if (re != "")
             {
                 return re;
