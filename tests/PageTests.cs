@@ -25,6 +25,15 @@ public class PageTests
     }
 
     [Fact]
+    public void LoginGameWithTheAnalyticsServiceDownStillStartsTheGame()
+    {
+        ClearGame();
+        using var flash = Flash.Without("http://dssp.analytics.example", "--page", "LoginGame", "ticket1");
+        Assert.True(flash.ExitedWithZero());
+        Assert.Equal("-game=ZLWS -ticket=ticket1", File.ReadAllText(Path.Combine(Game, "Launcher.log")).Trim());
+    }
+
+    [Fact]
     public void LoginGameWithAnEmptyTicketIsRefusedWithAMessage()
     {
         using var flash = new Flash("--page", "LoginGame", "");

@@ -141,8 +141,15 @@ namespace ZenneTix
             data.Add(info);
             paraJson["data"] = data;
             
-            String resStr = Request.Post(url, postJson.ToString());
-            Console.WriteLine(resStr);
+            try
+            {
+                String resStr = Request.Post(url, postJson.ToString());
+                Console.WriteLine(resStr);
+            }
+            catch (WebException e)
+            {
+                Console.WriteLine(e.Message);
+            }
         }
     }
 }
