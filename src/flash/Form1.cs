@@ -68,7 +68,7 @@ namespace flash
                 count++;
             }
             sr.Close();
-            return Line;
+            return Macro.WinId;
         }
         private static void CreateDirectoryByCustorm(string srcDir)
         {
@@ -130,7 +130,10 @@ namespace flash
 
         private void webBrowser1_Navigating(object sender, WebBrowserNavigatingEventArgs e)
         {
-            LoadJsPart();
+            if (this.webBrowser1.Document != null)
+            {
+                LoadJsPart();
+            }
         }
         [Obsolete]
         public String CloseWindow(int IsGameExit)
