@@ -25,7 +25,7 @@ namespace ZenneTix
             Console.WriteLine("-----------------------");
             foreach (JProperty x in channelParams.Children())
             {
-                urlParam = urlParam+x.Name + "=" + x.Value.ToString() + "&";
+                urlParam = urlParam+x.Name + "=" + Uri.EscapeDataString(x.Value.Type == JTokenType.Object ? x.Value.ToString(Newtonsoft.Json.Formatting.None) : x.Value.ToString()) + "&";
             }
             if (urlParam.Contains("\r\n")) {
                 urlParam = Regex.Replace(urlParam, "\r\n", "");
