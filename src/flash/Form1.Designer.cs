@@ -57,9 +57,9 @@ namespace flash
       this.pictureBox1.Size = new System.Drawing.Size(674, 27);
       this.pictureBox1.TabIndex = 1;
       this.pictureBox1.TabStop = false;
-      this.pictureBox1.MouseDown += new System.Windows.Forms.MouseEventHandler(this.FormThreeShow_MouseDown);
-      this.pictureBox1.MouseMove += new System.Windows.Forms.MouseEventHandler(this.FormThreeShow_MouseMove);
-      this.pictureBox1.MouseUp += new System.Windows.Forms.MouseEventHandler(this.FormThreeShow_MouseUp);
+      this.pictureBox1.MouseDown += new System.Windows.Forms.MouseEventHandler(this.pictureBox1_MouseDown);
+      this.pictureBox1.MouseMove += new System.Windows.Forms.MouseEventHandler(this.pictureBox1_MouseMove);
+      this.pictureBox1.MouseUp += new System.Windows.Forms.MouseEventHandler(this.pictureBox1_MouseUp);
       // 
       // Form1
       // 

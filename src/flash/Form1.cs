@@ -160,7 +160,7 @@ namespace flash
             this.ShowInTaskbar = false;
             this.SetVisibleCore(false);
         }
-        private void FormThreeShow_MouseDown(object sender, MouseEventArgs e)
+        private void pictureBox1_MouseDown(object sender, MouseEventArgs e)
         {
             if (e.Button != MouseButtons.Left) return;
 
@@ -169,7 +169,7 @@ namespace flash
             StartPoint.Y = e.Y;
         }
 
-        private void FormThreeShow_MouseMove(object sender, MouseEventArgs e)
+        private void pictureBox1_MouseMove(object sender, MouseEventArgs e)
         {
             if (IsDragging)
             {
@@ -179,7 +179,7 @@ namespace flash
             }
         }
 
-        private void FormThreeShow_MouseUp(object sender, MouseEventArgs e)
+        private void pictureBox1_MouseUp(object sender, MouseEventArgs e)
         {
             IsDragging = false;
         }
