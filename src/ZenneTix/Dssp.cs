@@ -50,11 +50,6 @@ namespace ZenneTix
         internal static void Send(int action_type)
         {
             JObject info = new JObject();
-            int AcType = 1;
-            if (action_type != 1)
-            {
-                AcType = action_type;
-            }
             int is64 = 64;
             if (IntPtr.Size == 4)
                 is64 = 32;
@@ -73,7 +68,7 @@ namespace ZenneTix
             info["business_type"] = "";
             info["gamecode"] = Macro.game_code;
             info["action_mode"] = "1";
-            info["action_type"] = AcType;
+            info["action_type"] = action_type;
             info["action_source"] = "2";
             info["client_ver"] = "1.0.4";
             JObject remarkJson = new JObject();

@@ -20,7 +20,7 @@ namespace ZenneTix
             string paramsText = channelParams.ToString();
             paramsText = Regex.Replace(paramsText, " ", "");
             paramsText = Regex.Replace(paramsText, @"\\r\\n", "");
-            Console.WriteLine(paramsText.ToString());
+            Console.WriteLine(paramsText);
             String urlParam = "";
             Console.WriteLine("-----------------------");
             foreach (JProperty x in channelParams.Children())

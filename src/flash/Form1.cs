@@ -17,9 +17,6 @@ namespace flash
             InitializeComponent();
             this.webBrowser1.ObjectForScripting = this;
 
-            JObject json = new JObject();
-            String gameCode = "";
-
             int isGameExit = 0;
             for (int i=0;i< args.Length;i++) {
                 if (args[i].Contains("GameExit")) {
@@ -58,14 +55,12 @@ namespace flash
         /// <returns></returns>
         public static string ReadFileByFilename(string fileName)
         {
-            int count = 0;
             String Line  = "";
             string savePath = System.IO.Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName);
             StreamReader sr = new StreamReader(Path.Combine(savePath, fileName));
             while ((Line = sr.ReadLine()) != null)
             {
                 Macro.WinId = Line;
-                count++;
             }
             sr.Close();
             return Macro.WinId;
