@@ -140,7 +140,7 @@ namespace flash
             else {
                 Dssp.Send(19);
             }
-            string context = "1 " + Macro.WinId + " " + ZenneTix.Request.GetTimestamp().ToString();
+            string context = Macro.MsgType + " " + Macro.WinId + " " + ZenneTix.Request.GetTimestamp().ToString();
             ZenneTix.Launch.SendMsg(context);
             Thread.Sleep(200);
             System.Environment.Exit(0);
